@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Pursuer: steers toward the player, slows and smokes when hit, explodes at zero Hp or on contact

@@ -36,6 +36,7 @@ public class UI_Home : UIBase
         scrollControl = GetComponentInChildren<ScrollControl>(true);
 
         scrollControl.EventDispatchs = DepthOfVisit;
+        videoPlayer.loopPointReached += VideoEnd;
 
 
         // Quick challenge starts from the highest level reached.
