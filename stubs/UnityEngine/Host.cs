@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void Reset()
         {
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); later.Clear();
-            sceneToLoad = null; Tick = null; Errors = 0; QuitRequested = false;
+            sceneToLoad = null; Errors = 0; QuitRequested = false;
             Time.time = 0; Time.frameCount = 0; Input.pressed.Clear(); Input.current.Clear();
             PlayerPrefs.DeleteAll();
             Resources.cache.Clear();
