@@ -225,7 +225,18 @@ public class GameManage : MonoBehaviour
         GameStatus = win ? Game_Status.Win : Game_Status.Lose;
         yield return new WaitForSeconds(delay);
         UIManager.Instance.PopPanel(true);
+        DropTaskListeners();
         UIManager.Instance.PushPanel(UIPath.UI_GameOver);
+    }
+
+    /// <summary>
+    /// A destroyed Task never unsubscribes, so the round's task listeners go when it ends.
+    /// </summary>
+    void DropTaskListeners()
+    {
+        DestroyTheCar = killintercept = BuckleBloodLimit = AvoidBuilding = null;
+        ComboNumber = ToScore = null;
+        GrabPowerUp = null;
     }
 
     /// <summary>
@@ -244,10 +255,7 @@ public class GameManage : MonoBehaviour
             Destroy(Player.gameObject);
         }
         Player = null;
-        // A destroyed Task never unsubscribes.
-        DestroyTheCar = killintercept = BuckleBloodLimit = AvoidBuilding = null;
-        ComboNumber = ToScore = null;
-        GrabPowerUp = null;
+        DropTaskListeners();
         foreach (List<GameObject> list in pool.Values)
         {
             list.RemoveAll(o => o == null);
