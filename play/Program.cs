@@ -16,9 +16,10 @@ public static class Play
         "Chip", "Steel", "Rubber", "Energy", "Building_Village", "Building_Village", "Energy", "Chip",
     };
 
-    /// <summary>Registers the two scenes and loads scene "0".</summary>
+    /// <summary>Empties the world and registers the two scenes, then loads scene "0".</summary>
     public static void Boot()
     {
+        Host.Reset();
         Host.Scenes["0"] = () => new GameObject("Entrance").AddComponent<Entrance>();
         Host.Scenes["1"] = SceneOne;
         Host.Scenes["0"]();
@@ -59,8 +60,8 @@ public static class Play
             else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[++i]));
             else script = args[i];
         }
-        if (prefs != null) PlayerPrefs.LoadFile(prefs);
         Boot();
+        if (prefs != null) PlayerPrefs.LoadFile(prefs);
         Host.Run(0.5f);
         TextReader input = script != null ? new StreamReader(script) : Console.In;
         string line;

@@ -12,7 +12,6 @@ public static class World
 
     public static void Boot()
     {
-        Host.Reset();
         GameManage.TheCurrentLevel = 1;
         UI_GameIng.isOn = true;
         UI_GameIng.ScoreRecord = UI_GameIng.Tasknum = 0;
