@@ -184,9 +184,8 @@ public class UI_Leve : UIBase
 		if (button.name == "Begin")
 		{
 			AudioManage.Instance.Play(0, 0f);
-			// The locked check reads "<parent><button>" for the Begin button itself, not the
-			// selected level key.
-			if (DataRead.StoredDataInt(button.transform.parent.name + button.name, 0) == -1 && button.name != "1")
+			// A locked level (-1, not level 1) does not start.
+			if (DataRead.StoredDataInt("Leve_" + this.Leve, 0) == -1 && this.Leve != 1)
 			{
 				return;
 			}
