@@ -24,8 +24,6 @@ public class PlayerControl : MonoBehaviour
     /// </summary>
     public void Joystick(ETCJoystick joystick)
     {
-        joystick.onMove.RemoveListener(OnMove);
-        joystick.onMoveEnd.RemoveListener(OnMoveEnd);
         joystick.onMove.AddListener(OnMove);
         joystick.onMoveEnd.AddListener(OnMoveEnd);
     }

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad }
+    public enum Ease { Linear }
     public enum LoopType { Restart, Yoyo }
     public delegate void TweenCallback();
     public delegate T DOGetter<T>();
@@ -100,17 +100,12 @@ namespace DG.Tweening
             var pts = new List<Vector3> { transform.localPosition };
             pts.AddRange(wps);
             float[] len = new float[pts.Count];
-            for (int i = 1; i < pts.Count; i++)
-            {
-                Vector3 d = pts[i] - pts[i - 1];
-                len[i] = len[i - 1] + (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
-            }
+            for (int i = 1; i < pts.Count; i++) len[i] = len[i - 1] + Vector3.Distance(pts[i], pts[i - 1]);
             new Tween(transform, duration, f =>
             {
                 float at = f * len[len.Length - 1];
                 int i = 1;
                 while (i < pts.Count - 1 && len[i] < at) i++;
-                if (i >= pts.Count) return;
                 float seg = len[i] - len[i - 1];
                 float k = seg > 0 ? (at - len[i - 1]) / seg : 1;
                 transform.localPosition = pts[i - 1] + (pts[i] - pts[i - 1]) * k;

@@ -38,17 +38,15 @@ namespace UnityEngine
         {
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); later.Clear();
             sceneToLoad = null; Errors = 0; QuitRequested = false;
-            Time.time = 0; Time.frameCount = 0; Input.pressed.Clear(); Input.current.Clear();
+            Time.time = 0; Input.pressed.Clear(); Input.current.Clear();
             PlayerPrefs.DeleteAll();
             Resources.cache.Clear();
             Physics.pairs.Clear();
         }
 
-        public static void LoadScene(string name) { sceneToLoad = name; Step(); }
 
         public static void Step()
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             Input.current = new HashSet<KeyCode>(Input.pressed);
             Input.pressed.Clear();
@@ -207,7 +205,6 @@ namespace UnityEngine
     {
         public const float deltaTime = 1f / 30f;
         public static float time;
-        public static int frameCount;
     }
 
     public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Escape, Space, Return }
@@ -224,7 +221,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Print("[log] " + message); }
-        public static void LogWarning(object message) { Host.Print("[warning] " + message); }
         public static void LogError(object message) { Host.Errors++; Host.Print("[error] " + message); }
     }
 
@@ -256,7 +252,6 @@ namespace UnityEngine
     public class WWW
     {
         public string text = "", error;
-        public bool isDone = true;
         public WWW(string url)
         {
             string file = url.Substring(url.IndexOf("!/assets/") + "!/assets/".Length);

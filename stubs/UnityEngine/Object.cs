@@ -53,7 +53,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeFlag; } }
         public bool activeInHierarchy { get { return !destroyed && activeFlag && (transform.parent == null ? !asset : transform.parent.gameObject.activeInHierarchy); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -160,9 +159,7 @@ namespace UnityEngine
         internal bool awoken, started, enableSent;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Host.coroutines.RemoveAll(c => c.owner == this); }
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Timer { owner = this, method = methodName, at = Time.time + time }); }
-        public void CancelInvoke() { Host.invokes.RemoveAll(t => t.owner == this); }
     }
 
     public class Transform : Component
@@ -176,7 +173,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
         public Transform parent { get { return _parent; } set { SetParent(value); } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return children.Count; } }
@@ -229,12 +225,10 @@ namespace UnityEngine
             if (list != null) { list.Remove(this); list.Add(this); }
             else { Host.roots.Remove(gameObject); Host.roots.Add(gameObject); }
         }
-        public int GetSiblingIndex() { return _parent != null ? _parent.children.IndexOf(this) : Host.roots.IndexOf(gameObject); }
     }
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
     }

@@ -32,7 +32,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) { listeners.Add(a); }
         public void RemoveListener(UnityAction a) { listeners.Remove(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { InvokePersistent(); foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
@@ -41,7 +40,6 @@ namespace UnityEngine.Events
         List<UnityAction<T>> listeners = new List<UnityAction<T>>();
         public void AddListener(UnityAction<T> a) { listeners.Add(a); }
         public void RemoveListener(UnityAction<T> a) { listeners.Remove(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T arg) { InvokePersistent(); foreach (UnityAction<T> a in listeners.ToArray()) a(arg); }
     }
 }
