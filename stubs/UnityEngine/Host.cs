@@ -44,7 +44,6 @@ namespace UnityEngine
             Physics.pairs.Clear();
         }
 
-
         public static void Step()
         {
             Time.time += Time.deltaTime;
