@@ -146,11 +146,14 @@ public class UI_Leve : UIBase
 						}
 						button2.transform.parent.GetChild(4).GetComponent<Text>().text = this.X.ToString() + "/" + ((button2.name == "SignIn_L") ? "5" : ((button2.name == "SignIn_M") ? "10" : "15"));
 						// Rewards not yet reached are greyed, e.g. 7 stars greys the 10 and 15
-						// buttons. Nothing restores the colour here, so it only changes on a later
-						// call if the prefab resets it.
+						// buttons; reached ones are set back to white.
 						if ((button2.name == "SignIn_L" && this.X < 5) || (button2.name == "SignIn_M" && this.X < 10) || (button2.name == "SignIn_R" && this.X < 15))
 						{
 							button2.GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f, 1f);
+						}
+						else
+						{
+							button2.GetComponent<Image>().color = Color.white;
 						}
 					}
 					else if (this.MapNameText.text == "村镇田野")
@@ -175,6 +178,10 @@ public class UI_Leve : UIBase
 						if ((button2.name == "SignIn_L" && this.X < 5) || (button2.name == "SignIn_M" && this.X < 10) || (button2.name == "SignIn_R" && this.X < 15))
 						{
 							button2.GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f, 1f);
+						}
+						else
+						{
+							button2.GetComponent<Image>().color = Color.white;
 						}
 					}
 				}
@@ -309,8 +316,11 @@ public class UI_Leve : UIBase
 			":",
 			tasklinksItem.taskNum2
 		});
-		// Fills one star per earned star; stars from a previously viewed level are not cleared
-		// here.
+		// Clears the stars of a previously viewed level, then fills one star per earned star.
+		for (int j = 0; j < 3; j++)
+		{
+			this.StarArray[j].sprite = this.spritesArray[2];
+		}
 		for (int i = 0; i < PlayerPrefs.GetInt(button.transform.parent.name + button.name); i++)
 		{
 			this.StarArray[i].sprite = this.spritesArray[5];

@@ -58,9 +58,9 @@ public class UI_SettleAccounts : UIBase
 	{
 		if (GameManage.Instance.GameStatus == Game_Status.Win)
 		{
-			// Unlocks the next level only if it is still locked (-1), so stars already earned
-			// there stay.
-			if (PlayerPrefs.GetInt("Leve_" + (GameManage.TheCurrentLevel + 1).ToString()) == -1)
+			// Unlocks the next level only if there is one and it is still locked (-1, or never
+			// written), so stars already earned there stay.
+			if (GameManage.TheCurrentLevel < DataRead.Instance.checkpointTableRoot.links.Count && PlayerPrefs.GetInt("Leve_" + (GameManage.TheCurrentLevel + 1).ToString(), -1) == -1)
 			{
 				PlayerPrefs.SetInt("Leve_" + (GameManage.TheCurrentLevel + 1).ToString(), 0);
 			}

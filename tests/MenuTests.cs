@@ -75,8 +75,12 @@ public class MenuTests
         Assert.Equal("城市废墟", leve.MapNameText.text);
         World.Click("Leve_/3");
         Assert.False(leve.TaskPanel.activeSelf);
+        PlayerPrefs.SetInt("Leve_2", 3);
+        World.Click("Leve_/2");
+        World.Click("X");
         World.Click("Leve_/1");
         Assert.Equal(new[] { "生存时间：30", "拾取道具:2", "摧毁车子:1" }, leve.TaskTextArray.Select(t => t.text));
+        Assert.All(leve.StarArray, s => Assert.Equal("Star_0", s.sprite.name));
         World.Click("Begin");
         Assert.Equal("UI_GameIng(Clone)", Top());
         Assert.Equal(Game_Status.Underway, GameManage.Instance.GameStatus);
@@ -100,6 +104,7 @@ public class MenuTests
         World.Click("Left"); Host.Run(0.5f);
         World.Click("SignIn");
         Assert.Equal("15/10", Count(1));
+        Assert.Equal(Color.white, leve.SignInPanel.transform.GetChild(0).GetChild(1).GetComponent<Image>().color);
         World.Click("SignIn_L");
         World.Click("SignIn_L");
         World.Click("SignIn_M");

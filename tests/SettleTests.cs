@@ -27,8 +27,6 @@ public class SettleTests
     {
         World.Boot();
         PlayerPrefs.SetInt("Chip", 5);
-        World.Click("LevelSelect");
-        World.Click("ReturnBack");
         World.Click("QuickChallenges");
         GameManage.Instance.Chip = 3;
         World.Find<ETCJoystick>().Steer(new Vector2(-1, 0));
@@ -44,8 +42,8 @@ public class SettleTests
         Assert.Equal("3", s._Text[0].text);
         Assert.Equal(tasks, s._Star.Count(i => i.sprite.name == "Star_1"));
         Assert.Equal(tasks, PlayerPrefs.GetInt("Leve_1"));
-        Assert.Equal(0, PlayerPrefs.GetInt("Leve_2"));
-        Assert.Equal(-1, PlayerPrefs.GetInt("Leve_3"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Leve_2", -1));
+        Assert.Equal(-1, PlayerPrefs.GetInt("Leve_3", -1));
         Assert.Equal(8, PlayerPrefs.GetInt("Chip"));
         Assert.Contains("SDK: ShowInters", World.Out.ToString());
         Assert.Equal(0, Host.Errors);
