@@ -130,7 +130,8 @@ public static class Play
         foreach (GameObject root in Host.Roots.Where(r => r.activeInHierarchy))
         {
             if (root.GetComponent<Trace>() != null)
-                sb.AppendLine("  pursuer " + root.name + " at " + Xz(root.transform.position) + (gm.Player != null ? " distance " + Vector3.Distance(root.transform.position, gm.Player.transform.position).ToString("F0") : ""));
+                sb.AppendLine("  pursuer " + root.name + " at " + Xz(root.transform.position) + (gm.Player != null ? " distance " + Vector3.Distance(root.transform.position, gm.Player.transform.position).ToString("F0") : "")
+                    + string.Concat(root.GetComponentsInChildren<Transform>().Where(c => c != root.transform).Select(c => "; " + c.name)));
             FloorController f = root.GetComponent<FloorController>();
             if (f == null) continue;
             var things = f.GetComponentsInChildren<Collider>().Where(c => c.gameObject != root).Select(c => (c.tag == "Prop" ? "pickup " : "") + c.name + " " + Xz(c.transform.position));

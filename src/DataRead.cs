@@ -54,6 +54,7 @@ public class DataRead : MonoBehaviour
                     carRoot = JsonMapper.ToObject<CarRoot>(www.text);
                     break;
             }
+            www.Dispose();
         }
     }
     public static string ARPlatForm(bool ison = false)

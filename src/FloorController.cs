@@ -85,8 +85,8 @@ public class FloorController : MonoBehaviour
     /// <returns>The of the field of vision.</returns>
     Vector3 OutsideTheFieldOfVision()
     {
-        // Offset from the tile center of a quarter to half of localScale.x per axis, on either
-        // side with even odds. Integer Range excludes its maximum: scale 20 gives -10..-6 or 5..9.
+        // Offset from the tile center of a quarter to half of its width per axis, on either side
+        // with even odds. Integer Range excludes its maximum: -5..-3 or 2..4.
         float _x = UnityEngine.Random.Range(0, 2) >= 1 ? UnityEngine.Random.Range(-GetFloorIntSize() / 2, -GetFloorIntSize() / 4) : UnityEngine.Random.Range(GetFloorIntSize() / 4, GetFloorIntSize() / 2);
         float _z = UnityEngine.Random.Range(0, 2) >= 1 ? UnityEngine.Random.Range(-GetFloorIntSize() / 2, -GetFloorIntSize() / 4) : UnityEngine.Random.Range(GetFloorIntSize() / 4, GetFloorIntSize() / 2);
         return new Vector3(_x, 0, _z);
@@ -474,12 +474,12 @@ public class FloorController : MonoBehaviour
     }
 
     /// <summary>
-    /// Not multiplied by 10, unlike GetFloorSize; truncated to int for the integer Random.Range
-    /// calls.
+    /// The tile's width in its own units: the 10-unit mesh of GetFloorSize, at any scale, as the
+    /// buildings are its children and take its scale. An int for the integer Random.Range calls.
     /// </summary>
     int GetFloorIntSize()
     {
-        return (int)(transform.localScale.x);
+        return 10;
     }
     void OnTriggerEnter(Collider other)
     {

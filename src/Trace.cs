@@ -26,7 +26,6 @@ public class Trace : MonoBehaviour
     void Start()
     {
         rigidbodys = transform.GetComponent<Rigidbody>();
-        Speed = MaxSpeed;
         audioSource = transform.GetComponent<AudioSource>();
 
         // Settings depend on the exact object name. Any other name keeps the field defaults.
@@ -46,6 +45,7 @@ public class Trace : MonoBehaviour
                 Trailing = GameManage.Instance.OnPoolObj("Effect3", Vector3.zero, Quaternion.Euler(180, 0, 0), transform);
                 break;
         }
+        Speed = MaxSpeed;
     }
     void OnEnable()
     {
@@ -85,9 +85,9 @@ public class Trace : MonoBehaviour
         }
 
 
-        // Inside 70 units the icon is reported every frame. Outside, it is reported once until the
-        // pursuer comes back in range.
-        if (Vector3.Distance(GameManage.Instance.Player.transform.position, transform.position) < 70f)
+        // Inside 70 units the icon is reported every frame. Outside, or with no player, it is
+        // reported once until the pursuer comes back in range.
+        if (GameManage.Instance.Player != null && Vector3.Distance(GameManage.Instance.Player.transform.position, transform.position) < 70f)
         {
             GameManage.Instance.Event_IconPosition(gameObject, transform.position, true, true);
             isOn = false;
@@ -202,8 +202,8 @@ public class Trace : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets speed, Hp and the hit window before recycling, so a reused object starts fresh. It
-    /// also credits the matching kill task and clears its icons.
+    /// Resets speed, Hp, the hit window and the trail before recycling, so a reused object starts
+    /// fresh. It also credits the matching kill task and clears its icons.
     /// </summary>
     void AgainGames()
     {
@@ -222,6 +222,8 @@ public class Trace : MonoBehaviour
         {
             GameManage.Instance.RecycleObj(Trailing);
         }
+        // The returned effect may go to another object; a reused one gets the trail Start gave it.
+        Trailing = transform.name == "xinjingche" || transform.name == "ArmoredCar" ? GameManage.Instance.OnPoolObj("Effect3", Vector3.zero, Quaternion.Euler(180, 0, 0), transform) : null;
 
         GameManage.Instance.RecycleObj(gameObject);
 

@@ -134,11 +134,11 @@ public class UI_GameIng : UIBase
 
         InitialVolume();
 
-        // Re-applying a saved score goes through PlayerScore, which adds to ScoreRecord, so the
-        // score can end up doubled.
+        // A saved score is shown again through PlayerScore, which adds to ScoreRecord, so nothing
+        // is added to it.
         if (ScoreRecord != 0)
         {
-            PlayerScore(ScoreRecord);
+            PlayerScore(0);
         }
 
         //任务Tack 根据接口预留N个(默认3个) 一个是生存Tack[2] 其他是关卡表格中填写的Task[0,1]

@@ -56,11 +56,12 @@ public class UI_Leve : UIBase
 	}
 
 	/// <summary>
-	/// Pressing D wipes every saved key, including stars, unlocks, claimed rewards and balances.
+	/// Pressing D in the editor wipes every saved key, including stars, unlocks, claimed rewards
+	/// and balances; a player's build keeps them.
 	/// </summary>
 	private void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.D))
+		if (Application.isEditor && Input.GetKeyDown(KeyCode.D))
 		{
 			PlayerPrefs.DeleteAll();
 		}

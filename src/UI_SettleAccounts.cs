@@ -126,14 +126,19 @@ public class UI_SettleAccounts : UIBase
 				ASCSDKInterface.Instance.OnVideoCallBack = null;
 				ASCSDKInterface.Instance.OnVideoCallBack = delegate(CallBackStatus CS)
 				{
-					// Banks the round materials a second time; the labels then show double the
-					// round amounts. The callback ignores its status argument.
+					// A finished video banks the round materials a second time, once; the labels
+					// then show double the round amounts.
+					if (CS != CallBackStatus.OnFinish)
+					{
+						return;
+					}
 					PlayerPrefs.SetInt("Chip", PlayerPrefs.HasKey("Chip") ? (PlayerPrefs.GetInt("Chip") + GameManage.Instance.Chip) : GameManage.Instance.Chip);
 					PlayerPrefs.SetInt("Rubber", PlayerPrefs.HasKey("Rubber") ? (PlayerPrefs.GetInt("Rubber") + GameManage.Instance.Rubber) : GameManage.Instance.Rubber);
 					PlayerPrefs.SetInt("Steel", PlayerPrefs.HasKey("Steel") ? (PlayerPrefs.GetInt("Steel") + GameManage.Instance.Steel) : GameManage.Instance.Steel);
 					this._Text[0].text = (GameManage.Instance.Chip * 2).ToString();
 					this._Text[1].text = (GameManage.Instance.Steel * 2).ToString();
 					this._Text[2].text = (GameManage.Instance.Rubber * 2).ToString();
+					button.enabled = false;
 				};
 				return;
 			}

@@ -79,7 +79,8 @@ public class UI_Sign : UIBase
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.D))
+        // Only in the editor: a player's build keeps its saves.
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.D))
         {
             PlayerPrefs.DeleteAll();
             Button[] allbtns = GetComponentsInChildren<Button>(true);

@@ -56,6 +56,8 @@ public class MenuTests
         World.Click("SignBtn");
         Assert.Equal(1200, PlayerPrefs.GetInt("GoldCoins"));
         Assert.Equal("SignedBig", sign.ImageArray[2].sprite.name);
+        World.Key(KeyCode.D);
+        Assert.Equal(1200, PlayerPrefs.GetInt("GoldCoins"));
         World.Click("X(Clone)/X");
         Assert.DoesNotContain("X(Clone)", World.Screen());
         Assert.Equal(0, Host.Errors);
@@ -89,7 +91,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void StarMilestonesClaimOnceWithEnoughStarsAndDWipes()
+    public void StarMilestonesClaimOnceWithEnoughStarsAndDKeepsTheSaves()
     {
         World.Boot();
         for (int i = 1; i <= 5; i++) PlayerPrefs.SetInt("Leve_" + i, 3);
@@ -113,7 +115,7 @@ public class MenuTests
         Assert.Equal(10, PlayerPrefs.GetInt("Steel"));
         Assert.Equal(30, PlayerPrefs.GetInt("Rubber"));
         World.Key(KeyCode.D);
-        Assert.False(PlayerPrefs.HasKey("Leve_1"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Leve_1"));
         Assert.Equal(0, Host.Errors);
     }
 

@@ -166,7 +166,7 @@ public class RoundTests
         Assert.Equal(0, Host.Errors);
     }
 
-    /// <summary>Pause, sound off, continue; BackHome leaves nothing and the next round counts only its tasks.</summary>
+    /// <summary>Pause, sound off, continue; BackHome leaves nothing; the next round counts only its tasks, a reused pursuer trails.</summary>
     [Fact]
     public void PauseAndBackHome()
     {
@@ -192,6 +192,7 @@ public class RoundTests
         World.Click("BackHomeBtn");
         Assert.True(!World.Find<UI_GameIng>() && !World.Find<PlayerControl>() && !World.Find<FloorController>() && !World.Find<Trace>());
         World.Click("QuickChallenges");
+        Assert.True(Spawn("xinjingche", 0, -40).transform.Find("Effect3").gameObject.activeSelf);
         Put("Chip");
         Put("Chip");
         Assert.Equal(1, UI_GameIng.Tasknum);

@@ -101,12 +101,15 @@ public class SettleTests
     }
 
     [Fact]
-    public void DoubleBanksTheMaterialsAgainAndShareHandsParamsToTheSdk()
+    public void DoubleBanksTheMaterialsAgainOnceAndShareHandsParamsToTheSdk()
     {
         UI_SettleAccounts s = Lose(3);
         World.Click("DoubleBtn");
         Host.Step();
         Assert.Equal("6", s._Text[0].text);
+        Assert.Equal(6, PlayerPrefs.GetInt("Chip"));
+        World.Click("DoubleBtn");
+        Host.Step();
         Assert.Equal(6, PlayerPrefs.GetInt("Chip"));
         World.Click("ShareBtn");
         Assert.Contains("SDK: ShowVideo", World.Out.ToString());

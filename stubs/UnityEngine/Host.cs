@@ -239,6 +239,7 @@ namespace UnityEngine
             }
         }
         public static void Quit() { Host.QuitRequested = true; }
+        public static bool isEditor { get { return false; } } // the game runs as a device build
     }
 
     public class WaitForSeconds
@@ -257,6 +258,7 @@ namespace UnityEngine
             string path = Path.Combine(Application.dataPath, "StreamingAssets", file);
             if (File.Exists(path)) text = File.ReadAllText(path); else error = "not found: " + path;
         }
+        public void Dispose() { text = null; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
