@@ -388,14 +388,14 @@ public class UI_CarPort : UIBase
     {
         BuildPanel.gameObject.SetActive(true);
 
-        CarLinksItem steetelItem = IsOnBuilds();
+        CarLinksItem carLinks = IsOnBuilds();
         int index = 0;
         // Only materials with a non-zero requirement get a slot, and they are packed from slot 0
         // in the order chip, steel, rubber, gold, diamond. For example, Chip "0", Steel "3" and
         // Rubber "2" fill slots 0 and 1.
-        if (steetelItem.Chip != "0")
+        if (carLinks.Chip != "0")
         {
-            CnTechText[index].text = steetelItem.Chip;
+            CnTechText[index].text = carLinks.Chip;
             PartsArray[index].sprite = Resources.Load<Sprite>("LoadOnDemand/Image/Chip");
             // A requirement is shown in red when the player holds less than it.
             if (int.Parse(CnTechText[index].text) > PlayerPrefs.GetInt("Chip"))
@@ -408,9 +408,9 @@ public class UI_CarPort : UIBase
             }
             index++;
         }
-        if (steetelItem.Steel != "0")
+        if (carLinks.Steel != "0")
         {
-            CnTechText[index].text = steetelItem.Steel;
+            CnTechText[index].text = carLinks.Steel;
             PartsArray[index].sprite = Resources.Load<Sprite>("LoadOnDemand/Image/Steel");
             if (int.Parse(CnTechText[index].text) > PlayerPrefs.GetInt("Steel"))
             {
@@ -422,9 +422,9 @@ public class UI_CarPort : UIBase
             }
             index++;
         }
-        if (steetelItem.Rubber != "0")
+        if (carLinks.Rubber != "0")
         {
-            CnTechText[index].text = steetelItem.Rubber;
+            CnTechText[index].text = carLinks.Rubber;
             PartsArray[index].sprite = Resources.Load<Sprite>("LoadOnDemand/Image/Rubber");
             if (int.Parse(CnTechText[index].text) > PlayerPrefs.GetInt("Rubber"))
             {
@@ -437,9 +437,9 @@ public class UI_CarPort : UIBase
             index++;
         }
 
-        if (steetelItem.Gold != "0")
+        if (carLinks.Gold != "0")
         {
-            CnTechText[index].text = steetelItem.Gold;
+            CnTechText[index].text = carLinks.Gold;
             PartsArray[index].sprite = Resources.Load<Sprite>("LoadOnDemand/Image/Gold");
             // The gold requirement is compared against the "GoldCoins" balance.
             if (int.Parse(CnTechText[index].text) > PlayerPrefs.GetInt("GoldCoins"))
@@ -453,9 +453,9 @@ public class UI_CarPort : UIBase
             index++;
         }
 
-        if (steetelItem.Diamond != "0")
+        if (carLinks.Diamond != "0")
         {
-            CnTechText[index].text = steetelItem.Diamond;
+            CnTechText[index].text = carLinks.Diamond;
             PartsArray[index].sprite = Resources.Load<Sprite>("LoadOnDemand/Image/Diamond");
             if (int.Parse(CnTechText[index].text) > PlayerPrefs.GetInt("Diamond"))
             {
@@ -543,13 +543,13 @@ public class UI_CarPort : UIBase
     {
         CarLinksItem carLinks = CarLinks();
         //判断【碎片】是否足够
-        bool exQuantity = PlayerPrefs.GetInt("Chip") >= int.Parse(carLinks.Chip);
-        bool xqQuantity = PlayerPrefs.GetInt("Steel") >= int.Parse(carLinks.Steel);
-        bool tcQuantity = PlayerPrefs.GetInt("Rubber") >= int.Parse(carLinks.Rubber);
-        bool ssQuantity = PlayerPrefs.GetInt("GoldCoins") >= int.Parse(carLinks.Gold);
-        bool cpQuantity = PlayerPrefs.GetInt("Diamond") >= int.Parse(carLinks.Diamond);
+        bool chipQuantity = PlayerPrefs.GetInt("Chip") >= int.Parse(carLinks.Chip);
+        bool steelQuantity = PlayerPrefs.GetInt("Steel") >= int.Parse(carLinks.Steel);
+        bool rubberQuantity = PlayerPrefs.GetInt("Rubber") >= int.Parse(carLinks.Rubber);
+        bool goldQuantity = PlayerPrefs.GetInt("GoldCoins") >= int.Parse(carLinks.Gold);
+        bool diamondQuantity = PlayerPrefs.GetInt("Diamond") >= int.Parse(carLinks.Diamond);
 
-        if (exQuantity && xqQuantity && tcQuantity && ssQuantity && cpQuantity)
+        if (chipQuantity && steelQuantity && rubberQuantity && goldQuantity && diamondQuantity)
         {
             Builds.color = Color.white;
             Builds.GetComponent<Button>().enabled = true;
