@@ -45,9 +45,9 @@ public class UI_Hand : UIBase
                     int RnNumber = Random.Range(0, 100);
                     // Random.Range(0,100) gives 0-99: 0-10 (11%) is 5x, 11-20 (10%) is 2x, and the
                     // rest is 1x, so coins are 500, 200 or 100.
-                    int Mathf = RnNumber <= 10 ? 5 : RnNumber <= 20 ? 2 : 1;
-                    PlayerPrefs.SetInt("GoldCoins", PlayerPrefs.GetInt("GoldCoins") + 100 * Mathf);
-                    PlayText("购买成功，金币+" + (Mathf == 2 ? "2倍暴击" : Mathf == 5 ? "5倍暴击":string.Empty)  + (100 * Mathf).ToString(), Mathf > 1 ? Color.red : Color.white);
+                    int multiple = RnNumber <= 10 ? 5 : RnNumber <= 20 ? 2 : 1;
+                    PlayerPrefs.SetInt("GoldCoins", PlayerPrefs.GetInt("GoldCoins") + 100 * multiple);
+                    PlayText("购买成功，金币+" + (multiple == 2 ? "2倍暴击" : multiple == 5 ? "5倍暴击":string.Empty)  + (100 * multiple).ToString(), multiple > 1 ? Color.red : Color.white);
                 }
                 else
                 {
@@ -69,9 +69,9 @@ public class UI_Hand : UIBase
                             int RnNumber = Random.Range(0, 100);
                             // Same odds as a diamond purchase. Any video status other than finish
                             // shows a failure notice and gives nothing.
-                            int Mathf = RnNumber <= 10? 5:RnNumber <= 20 ?  2 : 1;
-                            PlayerPrefs.SetInt("GoldCoins", PlayerPrefs.GetInt("GoldCoins") + 100 * Mathf);
-                            PlayText("金币+" + (Mathf == 2 ? "2倍暴击" : Mathf == 5 ? "5倍暴击" : string.Empty) + (100 * Mathf).ToString(), Mathf > 1 ? Color.red : Color.white);
+                            int multiple = RnNumber <= 10? 5:RnNumber <= 20 ?  2 : 1;
+                            PlayerPrefs.SetInt("GoldCoins", PlayerPrefs.GetInt("GoldCoins") + 100 * multiple);
+                            PlayText("金币+" + (multiple == 2 ? "2倍暴击" : multiple == 5 ? "5倍暴击" : string.Empty) + (100 * multiple).ToString(), multiple > 1 ? Color.red : Color.white);
                         }
                         else 
                         {
