@@ -219,28 +219,28 @@ public class UI_GameIng : UIBase
             //Canvas水平向右是x轴正方向，屏幕垂直向上是y轴正方向
             //屏幕坐标的原点是屏幕左下角
 
-            Vector2 slave = Vector2.zero;
+            Vector2 localPoint = Vector2.zero;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(UIManager.Instance.CanvasTransform as RectTransform,
-            Camera.main.WorldToScreenPoint(vct), UIManager.Instance.canvas.worldCamera, out slave);
+            Camera.main.WorldToScreenPoint(vct), UIManager.Instance.canvas.worldCamera, out localPoint);
 
-            if (slave.x > 720 / 2)
+            if (localPoint.x > 720 / 2)
             {
-                slave.x = 720 / 2;
+                localPoint.x = 720 / 2;
             }
 
-            if (slave.x < -720 / 2)
+            if (localPoint.x < -720 / 2)
             {
-                slave.x = -720 / 2;
+                localPoint.x = -720 / 2;
             }
 
-            if (slave.y > 1280 / 2)
+            if (localPoint.y > 1280 / 2)
             {
-                slave.y = 1280 / 2;
+                localPoint.y = 1280 / 2;
             }
 
-            if (slave.y < -1280 / 2)
+            if (localPoint.y < -1280 / 2)
             {
-                slave.y = -1280 / 2;
+                localPoint.y = -1280 / 2;
             }
 
             // One pooled marker per tracked object; the prefab choice (Knob or Knoa) is fixed when
@@ -260,12 +260,12 @@ public class UI_GameIng : UIBase
 
             // An object inside the canvas needs no edge marker, so it is parked far off screen at
             // 9999,9999 rather than hidden.
-            if (Mathf.Abs(slave.x) < 720 / 2 && Mathf.Abs(slave.y) < 1280 / 2)
+            if (Mathf.Abs(localPoint.x) < 720 / 2 && Mathf.Abs(localPoint.y) < 1280 / 2)
             {
-                slave = new Vector2(9999, 9999);
+                localPoint = new Vector2(9999, 9999);
             }
 
-            MyDic[obj].anchoredPosition = slave;
+            MyDic[obj].anchoredPosition = localPoint;
         }
         else
         {
@@ -336,8 +336,7 @@ public class UI_GameIng : UIBase
             if (Times >= 1)
             {
                 Times = 0;
-                int MathfNum = 1 + ComboScore();
-                GameManage.Instance.PlayerScore(MathfNum);
+                GameManage.Instance.PlayerScore(1 + ComboScore());
             }
 
             //倒计时
@@ -377,7 +376,7 @@ public class UI_GameIng : UIBase
                 if (num == 7)
                 {
                     AudioManage.Instance.Play(6, 0);
-                    Instantiate(Resources.Load<GameObject>("Prefab/Effect/buf2"), new Vector3(GameManage.Instance.Player.transform.position.x, GameManage.Instance.Player.transform.position.y, GameManage.Instance.Player.transform.position.z), Quaternion.identity, GameManage.Instance.Player.transform);
+                    Instantiate(Resources.Load<GameObject>("Prefab/Effect/buf2"), GameManage.Instance.Player.transform.position, Quaternion.identity, GameManage.Instance.Player.transform);
                     GameManage.Instance.Player.transform.GetChild(0).GetChild(2).gameObject.SetActive(true);
                     StartCoroutine(LoadTimeEvent(0.5f, () => {
                         GameManage.Instance.Player.transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
