@@ -43,9 +43,9 @@ public class UI_Home : UIBase
         GameManage.TheCurrentLevel = GameManage.Instance.GetHighestLeve();
 
     }
-    private void VideoEnd(VideoPlayer score)
+    private void VideoEnd(VideoPlayer player)
     {
-        Debug.Log(score + "完成");
+        Debug.Log(player + "完成");
         videoPlayer.loopPointReached -= VideoEnd;
         videoPlayer.gameObject.SetActive(false);
     }
