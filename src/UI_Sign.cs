@@ -43,13 +43,13 @@ public class UI_Sign : UIBase
                 }
                 if (DateTime.Now.ToString("yyyyMMdd") != PlayerPrefs.GetString("Date"))
                 {
-                    int integer = SignAward[PlayerPrefs.GetInt("Sign") % 14];
+                    int award = SignAward[PlayerPrefs.GetInt("Sign") % SignAward.Length];
                     PlayerPrefs.SetString("Date", DateTime.Now.ToString("yyyyMMdd"));
                     PlayerPrefs.SetInt("Sign", PlayerPrefs.GetInt("Sign") + 1);
                     Illume();
                     GameObject GM = Instantiate(Resources.Load<GameObject>("Prefab/UI/X"), transform);
-                    GM.GetComponent<GMPanel>().Show(SpritesArray[4], integer.ToString());
-                    PlayerPrefs.SetInt("GoldCoins", PlayerPrefs.GetInt("GoldCoins") + integer);
+                    GM.GetComponent<GMPanel>().Show(SpritesArray[4], award.ToString());
+                    PlayerPrefs.SetInt("GoldCoins", PlayerPrefs.GetInt("GoldCoins") + award);
                     Btn.GetComponent<Image>().color = new Color(0.5f, 0.5f, 0.5f, 1);
                 }
                 else
@@ -98,7 +98,7 @@ public class UI_Sign : UIBase
     bool Illume()
     {
         bool anim = false;
-        for (int i = 0; i < PlayerPrefs.GetInt("Sign") % 14; i++)
+        for (int i = 0; i < PlayerPrefs.GetInt("Sign") % SignAward.Length; i++)
         {
             if (i == 2 || i == 6 || i == 13)
             {
