@@ -44,7 +44,7 @@ public class UI_Leve : UIBase
 		// The map index reported by the scroll control drives the map name, and that name then
 		// selects which levels and reward keys the milestone panel uses.
 		this.scrollControl = base.GetComponentInChildren<ScrollControl>();
-		this.scrollControl.EventDispatchs = new ScrollControl.EventDispatch(this.MapName);
+		this.scrollControl.EventDispatchs = this.MapName;
 	}
 
 	/// <summary>
@@ -305,18 +305,8 @@ public class UI_Leve : UIBase
 		TasklinksItem tasklinksItem = this.tasklinksItem(this.Leve);
 		// Level N reads entry N-1 of the checkpoint table.
 		this.TaskTextArray[0].text = "生存时间：" + DataRead.Instance.checkpointTableRoot.links[this.Leve - 1].time;
-		this.TaskTextArray[1].text = string.Concat(new string[]
-		{
-			DataRead.TaskDescribeArray[int.Parse(tasklinksItem.taskType1)],
-			":",
-			tasklinksItem.taskNum1
-		});
-		this.TaskTextArray[2].text = string.Concat(new string[]
-		{
-			DataRead.TaskDescribeArray[int.Parse(tasklinksItem.taskType2)],
-			":",
-			tasklinksItem.taskNum2
-		});
+		this.TaskTextArray[1].text = DataRead.TaskDescribeArray[int.Parse(tasklinksItem.taskType1)] + ":" + tasklinksItem.taskNum1;
+		this.TaskTextArray[2].text = DataRead.TaskDescribeArray[int.Parse(tasklinksItem.taskType2)] + ":" + tasklinksItem.taskNum2;
 		// Clears the stars of a previously viewed level, then fills one star per earned star.
 		for (int j = 0; j < 3; j++)
 		{
@@ -367,7 +357,7 @@ public class UI_Leve : UIBase
 			{
 				Image component = tf.GetChild(j).GetComponent<Image>();
 				component.sprite = this.spritesArray[5];
-				component.color = new Color(1f, 1f, 1f, 1f);
+				component.color = Color.white;
 			}
 		}
 	}
