@@ -143,12 +143,12 @@ public class Trace : MonoBehaviour
 
     private void OnCollisionEnter(Collision collision)
     {
-        DamagePenalty(collision.transform, collision.gameObject.name.Contains("Boom") ? true : false);
+        DamagePenalty(collision.transform, collision.gameObject.name.Contains("Boom"));
     }
 
     private void OnCollisionStay(Collision collision)
     {
-        DamagePenalty(collision.transform, collision.gameObject.name.Contains("Boom") ? true : false);
+        DamagePenalty(collision.transform, collision.gameObject.name.Contains("Boom"));
     }
     
     private void OnTriggerEnter(Collider other)
