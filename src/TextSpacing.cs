@@ -15,8 +15,7 @@ public class TextSpacing : BaseMeshEffect
     #endregion
 
 
-    override
-    public void ModifyMesh(VertexHelper vh)
+    public override void ModifyMesh(VertexHelper vh)
     {
 
         // GetUIVertexStream yields 6 vertices per glyph, while the VertexHelper stores 4 per quad.
@@ -38,8 +37,6 @@ public class TextSpacing : BaseMeshEffect
         List<UIVertex> verteces = new List<UIVertex>();
 
         vh.GetUIVertexStream(verteces);
-
-        int indexCount = vh.currentIndexCount;
 
         string[] lineTexts = _text.text.Split('\n');  //切割字符串
 

@@ -63,7 +63,6 @@ namespace UnityEngine.UI
         List<UIVertex> verts = new List<UIVertex>();
         List<int> indices = new List<int>();
         public int currentVertCount { get { return verts.Count; } }
-        public int currentIndexCount { get { return indices.Count; } }
         public void AddVert(UIVertex v) { verts.Add(v); }
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
         public void PopulateUIVertex(ref UIVertex v, int i) { v = verts[i]; }
