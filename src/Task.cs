@@ -44,7 +44,7 @@ public class Task : MonoBehaviour
     /// Holds the label text as first read, so each update adds "current/max" after it instead of
     /// after the last progress text.
     /// </summary>
-    public string sr = string.Empty;
+    public string taskDescribe = string.Empty;
 
     /// <summary>
     /// Subscribes only to the event for taskType 1 to 7. Any other type shows no progress but is
@@ -56,28 +56,28 @@ public class Task : MonoBehaviour
         text = transform.GetChild(0).GetComponent<Text>();
         // Must be read before the label is rewritten below, or the progress text would pile up on
         // every update.
-        sr = text.text;
+        taskDescribe = text.text;
         switch (taskType)
         {
             case 1:
                 MaxCar = taskNum;
                 GameManage.Instance.DestroyTheCar += DestroyTheCar;
-                text.text = sr + "0/" + MaxCar;
+                text.text = taskDescribe + "0/" + MaxCar;
                 break;
             case 2:
                 MaxMissile = taskNum;
                 GameManage.Instance.killintercept += DestroyMissile;
-                text.text = sr + "0/" + MaxMissile;
+                text.text = taskDescribe + "0/" + MaxMissile;
                 break;
             case 3:
                 MaxCombonum = taskNum;
                 GameManage.Instance.ComboNumber += ComboNumber;
-                text.text = sr + "0/" + MaxCombonum;
+                text.text = taskDescribe + "0/" + MaxCombonum;
                 break;
             case 4:
                 MaxScore = taskNum;
                 GameManage.Instance.ToScore += ToScore;
-                text.text = sr + "0/" + MaxScore;
+                text.text = taskDescribe + "0/" + MaxScore;
                 break;
             case 5:
                 MaxBlood = taskNum;
@@ -85,18 +85,18 @@ public class Task : MonoBehaviour
                 // Types 5 and 6 add to Tasknum at the start and subtract when their limit is
                 // reached. So they count as met until the counter hits its maximum.
                 UI_GameIng.Tasknum++;
-                text.text = sr + "0/" + MaxBlood;
+                text.text = taskDescribe + "0/" + MaxBlood;
                 break;
             case 6:
                 MaxBuilding = taskNum;
                 GameManage.Instance.AvoidBuilding += AvoidBuilding;
                 UI_GameIng.Tasknum++;
-                text.text = sr + "0/" + MaxBuilding;
+                text.text = taskDescribe + "0/" + MaxBuilding;
                 break;
             case 7:
                 MaxGrabPowerNum = taskNum;
                 GameManage.Instance.GrabPowerUp += GrabPowerUp;
-                text.text = sr + "0/" + MaxGrabPowerNum;
+                text.text = taskDescribe + "0/" + MaxGrabPowerNum;
                 break;
         }
 
@@ -171,7 +171,7 @@ public class Task : MonoBehaviour
     private void DestroyTheCar()
     {
         Car++;
-        text.text = sr + Car + "/" + MaxCar;
+        text.text = taskDescribe + Car + "/" + MaxCar;
         // Uses >=, so a maximum of 0 or less completes on the first event.
         if (Car >= MaxCar)
         {
@@ -184,7 +184,7 @@ public class Task : MonoBehaviour
     private void DestroyMissile()
     {
         Missile++;
-        text.text = sr + Missile + "/" + MaxMissile;
+        text.text = taskDescribe + Missile + "/" + MaxMissile;
         if (Missile >= MaxMissile)
         {
             UI_GameIng.Tasknum++;
@@ -197,7 +197,7 @@ public class Task : MonoBehaviour
     {
         // Shows the reported combo value as it is, not a running count, so the number can go down
         // between calls.
-        text.text = sr + num + "/" + MaxCombonum;
+        text.text = taskDescribe + num + "/" + MaxCombonum;
         if (num >= MaxCombonum)
         {
             UI_GameIng.Tasknum++;
@@ -209,7 +209,7 @@ public class Task : MonoBehaviour
     private void ToScore(int num)
     {
         // Takes the current score directly, so one large jump can complete this mission.
-        text.text = sr + num + "/" + MaxScore;
+        text.text = taskDescribe + num + "/" + MaxScore;
         if (num >= MaxScore)
         {
             UI_GameIng.Tasknum++;
@@ -221,7 +221,7 @@ public class Task : MonoBehaviour
     private void BuckleBloodLimit()
     {
         Blood++;
-        text.text = sr + Blood + "/" + MaxBlood;
+        text.text = taskDescribe + Blood + "/" + MaxBlood;
         if (Blood >= MaxBlood)
         {
             UI_GameIng.Tasknum--;
@@ -232,7 +232,7 @@ public class Task : MonoBehaviour
     private void AvoidBuilding()
     {
         Building++;
-        text.text = sr + Building + "/" + MaxBuilding;
+        text.text = taskDescribe + Building + "/" + MaxBuilding;
         if (Building >= MaxBuilding)
         {
             UI_GameIng.Tasknum--;
@@ -244,7 +244,7 @@ public class Task : MonoBehaviour
     private void GrabPowerUp(string name)
     {
         GrabPowerNum++;
-        text.text = sr + GrabPowerNum + "/" + MaxGrabPowerNum;
+        text.text = taskDescribe + GrabPowerNum + "/" + MaxGrabPowerNum;
         if (GrabPowerNum >= MaxGrabPowerNum)
         {
             UI_GameIng.Tasknum++;
