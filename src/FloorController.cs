@@ -49,7 +49,7 @@ public class FloorController : MonoBehaviour
                 transform.position = new Vector3(-GetFloorSize() + Nowposition.x, 0, GetFloorSize() + Nowposition.z);
                 break;
             case 2:
-                transform.position = new Vector3(Nowposition.x, 0, GetFloorSize() * 1 + Nowposition.z);
+                transform.position = new Vector3(Nowposition.x, 0, GetFloorSize() + Nowposition.z);
                 break;
             case 3:
                 transform.position = new Vector3(GetFloorSize() + Nowposition.x, 0, GetFloorSize() + Nowposition.z);
@@ -133,10 +133,10 @@ public class FloorController : MonoBehaviour
             for (int i = 0; i < UnityEngine.Random.Range(0, 2); i++)
             {
                 Vector3 vector3 = OutsideTheFieldOfVision();
-                float F = Vector3.Distance(GameManage.Instance.Player.transform.position, vector3 + transform.position);
+                float distance = Vector3.Distance(GameManage.Instance.Player.transform.position, vector3 + transform.position);
                 // A spot within 10 units of the player, or one already used on this tile, is
                 // skipped and leaves the tile empty.
-                if (!IsOnFloorPachDataVector3(fpd, vector3) && F > 10)
+                if (!IsOnFloorPachDataVector3(fpd, vector3) && distance > 10)
                 {
                     // Levels below 5 pick from indices 0-9, later levels from 10 up, so
                     // BuildingList needs more than 10 entries by then.
